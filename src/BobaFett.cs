@@ -34,6 +34,7 @@ namespace BobaFett
                     MainAssetBundle = AssetBundle.LoadFromStream(assetStream);
                     // Exposes the bundle's assets under the "@BobaFett" prefix.
                     Provider = new AssetBundleResourcesProvider("@BobaFett", MainAssetBundle);
+                    ResourcesAPI.AddProvider(Provider);
                 }
             }
 
