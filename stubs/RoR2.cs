@@ -32,10 +32,11 @@ namespace RoR2
             var material = new Material { name = "matCommando" };
             var baseRendererInfos = new[] { "GunLeft", "GunRight", "Body" }.Select(name => new CharacterModel.RendererInfo { defaultMaterial = material, renderer = new GameObject(name, model).AddComponent<Renderer>() }).ToArray();
             model.AddComponent<CharacterModel>().baseRendererInfos = baseRendererInfos;
-            model.AddComponent<ModelSkinController>().skins = new[] { "skinCommandoDefault", "skinCommandoAlt" }.Select(name => new SkinDef { name = name, rendererInfos = baseRendererInfos }).ToArray();
+            var skinController = model.AddComponent<ModelSkinController>();
+            skinController.skins = new[] { "skinCommandoDefault", "skinCommandoAlt" }.Select(name => new SkinDef { name = name, rendererInfos = baseRendererInfos }).ToArray();
             Resources.Assets.Add(("Prefabs/CharacterBodies/CommandoBody", body));
             survivorDefs = new[] { new SurvivorDef { bodyPrefab = body } };
-            BodyCatalog.Fill(body, model.GetComponentInChildren<ModelSkinController>().skins);
+            BodyCatalog.Fill(body, skinController.skins);
         }
     }
 
