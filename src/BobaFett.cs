@@ -59,27 +59,27 @@ namespace BobaFett
             // The skin's root is the model object that carries the skin controller.
             var model = modelSkinController.gameObject;
 
-            var gun = Resources.Load<GameObject>("Prefabs/CharacterBodies/CommandoBody").GetComponentInChildren<CharacterModel>().baseRendererInfos[0].defaultMaterial;
-            // Work on a copy so the base character's shared default material stays unchanged.
-            gun = UnityEngine.Object.Instantiate(gun);
-            gun.SetColor("_Color", Color.white);
-            gun.SetTexture("_MainTex", MainAssetBundle.LoadAsset<Material>("BobaMat").GetTexture("_MainTex"));
-            gun.SetColor("_EmColor", Color.white);
-            gun.SetFloat("_EmPower", 0);
-            gun.SetTexture("_EmTex", MainAssetBundle.LoadAsset<Material>("BobaMat").GetTexture("_EmissionMap"));
-            gun.SetFloat("_NormalStrength", 1f);
-            gun.SetTexture("_NormalTex", MainAssetBundle.LoadAsset<Material>("BobaMat").GetTexture("_BumpMap"));
-
-            // A second copy of the same base material, configured separately from the first.
             var boba = Resources.Load<GameObject>("Prefabs/CharacterBodies/CommandoBody").GetComponentInChildren<CharacterModel>().baseRendererInfos[0].defaultMaterial;
+            // Work on a copy so the base character's shared default material stays unchanged.
             boba = UnityEngine.Object.Instantiate(boba);
             boba.SetColor("_Color", Color.white);
-            boba.SetTexture("_MainTex", MainAssetBundle.LoadAsset<Material>("Gun").GetTexture("_MainTex"));
+            boba.SetTexture("_MainTex", MainAssetBundle.LoadAsset<Material>("BobaMat").GetTexture("_MainTex"));
             boba.SetColor("_EmColor", Color.white);
             boba.SetFloat("_EmPower", 0);
-            boba.SetTexture("_EmTex", MainAssetBundle.LoadAsset<Material>("Gun").GetTexture("_EmissionMap"));
+            boba.SetTexture("_EmTex", MainAssetBundle.LoadAsset<Material>("BobaMat").GetTexture("_EmissionMap"));
             boba.SetFloat("_NormalStrength", 1f);
-            boba.SetTexture("_NormalTex", MainAssetBundle.LoadAsset<Material>("Gun").GetTexture("_BumpMap"));
+            boba.SetTexture("_NormalTex", MainAssetBundle.LoadAsset<Material>("BobaMat").GetTexture("_BumpMap"));
+
+            // A second copy of the same base material, configured separately from the first.
+            var gun = Resources.Load<GameObject>("Prefabs/CharacterBodies/CommandoBody").GetComponentInChildren<CharacterModel>().baseRendererInfos[0].defaultMaterial;
+            gun = UnityEngine.Object.Instantiate(gun);
+            gun.SetColor("_Color", Color.white);
+            gun.SetTexture("_MainTex", MainAssetBundle.LoadAsset<Material>("Gun").GetTexture("_MainTex"));
+            gun.SetColor("_EmColor", Color.white);
+            gun.SetFloat("_EmPower", 0);
+            gun.SetTexture("_EmTex", MainAssetBundle.LoadAsset<Material>("Gun").GetTexture("_EmissionMap"));
+            gun.SetFloat("_NormalStrength", 1f);
+            gun.SetTexture("_NormalTex", MainAssetBundle.LoadAsset<Material>("Gun").GetTexture("_BumpMap"));
 
             LoadoutAPI.SkinDefInfo skinDefInfo = new LoadoutAPI.SkinDefInfo
             {
@@ -101,10 +101,10 @@ namespace BobaFett
                     new CharacterModel.RendererInfo
                     {
                         // Each renderer here also appears in MeshReplacements. Index 2 takes the
-                        // "gun" material with the "BobaMesh" mesh. Indices 0 and 1 take the "boba"
+                        // "boba" material with the "BobaMesh" mesh. Indices 0 and 1 take the "gun"
                         // material with the "Gun" mesh. Reordering the renderers means changing
                         // both lists together.
-                        defaultMaterial = gun,
+                        defaultMaterial = boba,
                         defaultShadowCastingMode = ShadowCastingMode.On,
                         ignoreOverlays = false,
                         renderer = originalRenderers[2]
@@ -112,7 +112,7 @@ namespace BobaFett
 
                     new CharacterModel.RendererInfo
                     {
-                        defaultMaterial = boba,
+                        defaultMaterial = gun,
                         defaultShadowCastingMode = ShadowCastingMode.On,
                         ignoreOverlays = false,
                         renderer = originalRenderers[0]
@@ -120,7 +120,7 @@ namespace BobaFett
 
                     new CharacterModel.RendererInfo
                     {
-                        defaultMaterial = boba,
+                        defaultMaterial = gun,
                         defaultShadowCastingMode = ShadowCastingMode.On,
                         ignoreOverlays = false,
                         renderer = originalRenderers[1]
